@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MSProject = Microsoft.Office.Interop.MSProject;
+using MSProject = Interop.MSProject;
 using System.Xml;
 using System.IO;
 using System.Reflection;
@@ -27,16 +27,10 @@ namespace selterio.scorecard
 
         public Boolean open(List<Criteria> criteriaList)
         {
-            string executableName = Assembly.GetExecutingAssembly().CodeBase;
+            // CodeBase is a file URI; its local path gives the assembly's directory on Windows
+            // ("C:\app") and on Mono ("/app") alike.
+            string executableName = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
             string executableLocation = Path.GetDirectoryName(executableName);
-            string prefixToRemove = "file:" ;
-            // CodeBase is a URI, so the "file:" scheme and the leading slashes are stripped to get
-            // a usable directory path. On Windows, "file:\C:\app" becomes "C:\app".
-            if (executableLocation.StartsWith(prefixToRemove))
-            { 
-                executableLocation = executableLocation.Substring(prefixToRemove.Length);
-                executableLocation = executableLocation.TrimStart(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar }); 
-            }
             scFileName = Path.Combine(executableLocation, "Belrovel.spa");
 
             // With no file present, one sample criterion is added and true is returned. isFileOpen

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using selterio.scorecard;
+using Xunit;
+
+namespace Tests
+{
+    public class ScorecardFileTests
+    {
+        public static readonly string SpaPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Belrovel.spa");
+
+        public static void RemoveSpa()
+        {
+            if (Directory.Exists(SpaPath))
+                Directory.Delete(SpaPath);
+            File.Delete(SpaPath);
+        }
+
+        [Fact]
+        public void OpenWithoutFileGivesSampleAndSaveRoundTripsBesideAssembly()
+        {
+            RemoveSpa();
+            ScorecardFile file = new ScorecardFile();
+            List<Criteria> list = new List<Criteria>();
+            Assert.True(file.open(list));
+            Assert.False(file.isOpen());
+            Criteria sample = Assert.Single(list);
+            Assert.Equal("Incomplete Tasks", sample.FilterName);
+            Assert.Equal("All Tasks", sample.AllFilterName);
+
+            list.Add(new Criteria { Name = "Late", Description = "d", FilterName = "Critical", AllFilterName = "Incomplete Tasks",
+                Grading = Criteria.GRADING_HIGHER_IS_BETTER, LeftValue = 10, MiddleValue = 90 });
+            Assert.Equal(0, file.save(list));
+            Assert.True(File.Exists(SpaPath));
+
+            List<Criteria> read = new List<Criteria>();
+            ScorecardFile again = new ScorecardFile();
+            again.open(read);
+            Assert.True(again.isOpen());
+            Assert.Equal(2, read.Count);
+            Assert.Equal(sample.Name, read[0].Name);
+            Criteria late = read[1];
+            Assert.Equal(new object[] { "Late", "d", "Critical", "Incomplete Tasks", Criteria.GRADING_HIGHER_IS_BETTER, 10, 90 },
+                new object[] { late.Name, late.Description, late.FilterName, late.AllFilterName, late.Grading, late.LeftValue, late.MiddleValue });
+            RemoveSpa();
+        }
+
+        [Fact]
+        public void SaveReturnsMinusOneWhenTheFileCannotBeCreated()
+        {
+            RemoveSpa();
+            Directory.CreateDirectory(SpaPath);
+            ScorecardFile file = new ScorecardFile();
+            List<Criteria> list = new List<Criteria>();
+            file.open(list);
+            Assert.Equal(-1, file.save(list));
+            RemoveSpa();
+        }
+    }
+}
