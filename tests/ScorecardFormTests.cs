@@ -51,11 +51,13 @@ namespace Tests
             form.score();
             Assert.Equal(new[] { "Open work", "25%", "Red" }, Row(lv, 0));
 
+            Assert.Equal(1, Ui.ClosingMessageBoxes(() => form.Close()));
+            Assert.True(form.Visible);
             Ui.Find<Button>(form, "btnSave").PerformClick();
             List<Criteria> saved = new List<Criteria>();
             new ScorecardFile().open(saved);
             Assert.Equal(new[] { Criteria.GRADING_HIGHER_IS_BETTER, 50 }, new[] { saved[0].Grading, saved[0].LeftValue });
-            form.Close();
+            Assert.Equal(0, Ui.ClosingMessageBoxes(() => form.Close()));
             ScorecardFileTests.RemoveSpa();
         }
     }
