@@ -13,7 +13,7 @@ namespace Tests
 
         public AddinTests()
         {
-            ScorecardFileTests.RemoveSpa();
+            Ui.RemoveSpa();
             window = MSProjectHost.Program.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample.xml"));
             window.Show();
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using selterio.scorecard;
@@ -8,19 +7,10 @@ namespace Tests
 {
     public class ScorecardFileTests
     {
-        public static readonly string SpaPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Belrovel.spa");
-
-        public static void RemoveSpa()
-        {
-            if (Directory.Exists(SpaPath))
-                Directory.Delete(SpaPath);
-            File.Delete(SpaPath);
-        }
-
         [Fact]
         public void OpenWithoutFileGivesSampleAndSaveRoundTripsBesideAssembly()
         {
-            RemoveSpa();
+            Ui.RemoveSpa();
             ScorecardFile file = new ScorecardFile();
             List<Criteria> list = new List<Criteria>();
             Assert.True(file.open(list));
@@ -32,7 +22,7 @@ namespace Tests
             list.Add(new Criteria { Name = "Late", Description = "d", FilterName = "Critical", AllFilterName = "Incomplete Tasks",
                 Grading = Criteria.GRADING_HIGHER_IS_BETTER, LeftValue = 10, MiddleValue = 90 });
             Assert.Equal(0, file.save(list));
-            Assert.True(File.Exists(SpaPath));
+            Assert.True(File.Exists(Ui.SpaPath));
 
             List<Criteria> read = new List<Criteria>();
             ScorecardFile again = new ScorecardFile();
@@ -43,19 +33,19 @@ namespace Tests
             Criteria late = read[1];
             Assert.Equal(new object[] { "Late", "d", "Critical", "Incomplete Tasks", Criteria.GRADING_HIGHER_IS_BETTER, 10, 90 },
                 new object[] { late.Name, late.Description, late.FilterName, late.AllFilterName, late.Grading, late.LeftValue, late.MiddleValue });
-            RemoveSpa();
+            Ui.RemoveSpa();
         }
 
         [Fact]
         public void SaveReturnsMinusOneWhenTheFileCannotBeCreated()
         {
-            RemoveSpa();
-            Directory.CreateDirectory(SpaPath);
+            Ui.RemoveSpa();
+            Directory.CreateDirectory(Ui.SpaPath);
             ScorecardFile file = new ScorecardFile();
             List<Criteria> list = new List<Criteria>();
             file.open(list);
             Assert.Equal(-1, file.save(list));
-            RemoveSpa();
+            Ui.RemoveSpa();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Tests
         [Fact]
         public void ScoresEditsAndSavesTheCriteria()
         {
-            ScorecardFileTests.RemoveSpa();
+            Ui.RemoveSpa();
             ScorecardFile file = new ScorecardFile();
             file.open(new List<Criteria>());
             file.save(new List<Criteria> {
@@ -58,7 +58,7 @@ namespace Tests
             new ScorecardFile().open(saved);
             Assert.Equal(new[] { Criteria.GRADING_HIGHER_IS_BETTER, 50 }, new[] { saved[0].Grading, saved[0].LeftValue });
             Assert.Equal(0, Ui.ClosingMessageBoxes(() => form.Close()));
-            ScorecardFileTests.RemoveSpa();
+            Ui.RemoveSpa();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,6 +10,15 @@ namespace Tests
 {
     static class Ui
     {
+        public static readonly string SpaPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Belrovel.spa");
+
+        public static void RemoveSpa()
+        {
+            if (Directory.Exists(SpaPath))
+                Directory.Delete(SpaPath);
+            File.Delete(SpaPath);
+        }
+
         public static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true)[0];
