@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using selterio.gui.scorecard;
 using Xunit;
@@ -75,6 +77,22 @@ namespace Tests
             Scorecard().Hide();
             Button("Return").PerformClick();
             Assert.True(Scorecard().Visible);
+        }
+
+        [Fact]
+        public void HelpOpensThePageBesideTheAddin()
+        {
+            // A help viewer that writes down the page it is asked to show.
+            string viewer = Path.Combine(Path.GetTempPath(), "helpviewer-test");
+            File.Delete(viewer + ".arg");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > \"$0.tmp\" && mv \"$0.tmp\" \"$0.arg\"\n");
+            Process.Start("chmod", "+x " + viewer).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            Button("Help").PerformClick();
+            for (int i = 0; i < 100 && !File.Exists(viewer + ".arg"); i++)
+                Thread.Sleep(50);
+            string page = File.ReadAllText(viewer + ".arg").Trim();
+            Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "help", "default.htm"), page);
         }
     }
 }

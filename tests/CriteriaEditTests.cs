@@ -33,6 +33,8 @@ namespace Tests
             file.isDirty = false;
             Ui.Find<RadioButton>(edit, "rbHigherIsBetter").Checked = true;
             Assert.Equal(Criteria.GRADING_HIGHER_IS_BETTER, crit.Grading);
+            Assert.True(file.isDirty);
+            file.isDirty = false;
 
             Ui.Find<ColorBar>(edit, "colorBar").LeftVal = 10;
             Ui.Find<TextBox>(edit, "txtDesc").Text = "new";

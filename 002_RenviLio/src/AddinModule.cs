@@ -223,9 +223,9 @@ namespace RenviLio
 
         private void Help_Click(object sender)
         {
-            // CodeBase is a file URI rather than a plain path, and the help page is expected in a
+            // CodeBase is a file URI, so its local path is taken; the help page is expected in a
             // "help" folder beside the assembly.
-            string localAssemblyPath = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
+            string localAssemblyPath = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath;
             string localPath = System.IO.Path.GetDirectoryName(localAssemblyPath);
             string path = System.IO.Path.Combine(localPath, "help\\default.htm");
 

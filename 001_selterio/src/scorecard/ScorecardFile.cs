@@ -50,44 +50,50 @@ namespace selterio.scorecard
             reader.XmlResolver = null;
 
             Criteria criteria = null;
-            while(reader.Read())
-	        {
-                if(reader.NodeType == XmlNodeType.Element)
+            try
+            {
+                while(reader.Read())
                 {
-                    if (reader.Name.Equals("Criteria"))
+                    if(reader.NodeType == XmlNodeType.Element)
                     {
-                        criteria = new Criteria();
-                        criteria.Name = reader.GetAttribute("name");
-                        criteria.Description = reader.GetAttribute("description");
-                    }
-                    else if (reader.Name.Equals("Filter"))
-                    {
-                        // Filter, AllFilter and Grading are taken to sit inside a Criteria
-                        // element. If one comes first, criteria is null and this throws.
-                        criteria.FilterName = reader.GetAttribute("name");
-                    }
-                    else if (reader.Name.Equals("AllFilter"))
-                    {
-                        criteria.AllFilterName = reader.GetAttribute("name");
-                    }
-                    else if (reader.Name.Equals("Grading"))
-                    {
-                        // int.Parse throws on a missing or non-numeric attribute, and the reader
-                        // is then left unclosed.
-                        criteria.Grading = int.Parse(reader.GetAttribute("type"));
-                        criteria.LeftValue = int.Parse(reader.GetAttribute("left"));
-                        criteria.MiddleValue = int.Parse(reader.GetAttribute("middle"));
+                        if (reader.Name.Equals("Criteria"))
+                        {
+                            criteria = new Criteria();
+                            criteria.Name = reader.GetAttribute("name");
+                            criteria.Description = reader.GetAttribute("description");
+                        }
+                        else if (reader.Name.Equals("Filter"))
+                        {
+                            // Filter, AllFilter and Grading are taken to sit inside a Criteria
+                            // element. If one comes first, criteria is null and this throws.
+                            criteria.FilterName = reader.GetAttribute("name");
+                        }
+                        else if (reader.Name.Equals("AllFilter"))
+                        {
+                            criteria.AllFilterName = reader.GetAttribute("name");
+                        }
+                        else if (reader.Name.Equals("Grading"))
+                        {
+                            // int.Parse throws on a missing or non-numeric attribute; the reader
+                            // is closed all the same.
+                            criteria.Grading = int.Parse(reader.GetAttribute("type"));
+                            criteria.LeftValue = int.Parse(reader.GetAttribute("left"));
+                            criteria.MiddleValue = int.Parse(reader.GetAttribute("middle"));
 
+                        }
+                    } 
+                    else if((reader.NodeType == XmlNodeType.EndElement) && reader.Name.Equals("Criteria"))
+                    {
+                        // A criterion is added only at its end tag, so one without a closing tag is
+                        // not added. Entries are appended to whatever the list already holds.
+                        criteriaList.Add(criteria);
                     }
-                } 
-                else if((reader.NodeType == XmlNodeType.EndElement) && reader.Name.Equals("Criteria"))
-                {
-                    // A criterion is added only at its end tag, so one without a closing tag is
-                    // not added. Entries are appended to whatever the list already holds.
-                    criteriaList.Add(criteria);
                 }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
             isFileOpen = true;
             isDirty = false;
             return true;

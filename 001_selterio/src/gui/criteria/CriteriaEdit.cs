@@ -21,7 +21,7 @@ namespace selterio.gui.criteria
         bool dirty;
         public EventArgs e;
         /// <summary>
-        /// Created once and reused for every link click.
+        /// Created once and reused for every link click; disposed with this control.
         /// </summary>
         SelectFilterForm filterSelector = new SelectFilterForm();
 
@@ -129,6 +129,7 @@ namespace selterio.gui.criteria
                 activeCrit.Grading = Criteria.GRADING_HIGHER_IS_BETTER;
             else
                 activeCrit.Grading = Criteria.GRADING_LOWER_IS_BETTER;
+            scorecardFile.isDirty = true;
             colorBar.load(activeCrit);
         }
 
@@ -222,6 +223,8 @@ namespace selterio.gui.criteria
             {
                 components.Dispose();
             }
+            if (disposing)
+                filterSelector.Dispose();
             base.Dispose(disposing);
         }
 

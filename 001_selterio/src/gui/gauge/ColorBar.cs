@@ -52,6 +52,7 @@ namespace selterio.gui.gauge
         public ColorBar()
         {
             InitializeComponent();
+            InitPPP();
         }
 
         protected override void Dispose(bool disposing)
