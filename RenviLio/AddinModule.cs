@@ -205,8 +205,7 @@ namespace RenviLio
         
         private void adxcbScore_Click(object sender)
         {
-            bool active = IsProjectOpen();
-            if (!active) return;
+            if (!IsProjectOpen()) return;
             //show form or reset it
             if (scoreForm == null)
             {

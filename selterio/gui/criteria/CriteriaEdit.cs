@@ -208,7 +208,6 @@ namespace selterio.gui.criteria
             Criteria.FilterType type = (Criteria.FilterType)e.Link.LinkData;
 
             string currFilter = type == Criteria.FilterType.All ? activeCrit.AllFilterName : activeCrit.FilterName;
-            MSP.List filterList = this.filterList;
 
             string val = filterSelector.SelectFilter(filterList, currFilter);
             // An empty or unchanged selection leaves the criterion as it is.
